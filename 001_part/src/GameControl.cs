@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public enum GameState {playing, slowdown, gameover};
+public enum GameState {playing, slowdown, gameover, start, pause, achievement};
 
 public class GameControl : MonoBehaviour {
 	public static GameControl SP;
@@ -731,7 +731,7 @@ public class GameControl : MonoBehaviour {
 									
 									int selectPlatform = Random.Range(0,(levels[currLevel].platformPrefabs.Length));
 				
-									Transform newPlatform = (Transform) Instantiate(levels[currLevel].platformPrefabs[selectPlatform], newPos, levels[currLevel].platformPrefabs[selectPlatform].rotation);
+									newPlatform = (Transform) Instantiate(levels[currLevel].platformPrefabs[selectPlatform], newPos, levels[currLevel].platformPrefabs[selectPlatform].rotation);
 				
 									if (newPlatform.GetComponent<JumpBox>() != null)
 									{

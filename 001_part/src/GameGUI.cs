@@ -899,8 +899,8 @@ public class GameGUI : MonoBehaviour
                 {
                     totalScoreAnim = totalScore;
                     scoreAnim = score;
-                    // Stops the looping sound when both counters finish. The sound is expected to
-                    // have been started elsewhere.
+                    // Stops the looping score sound, started in loadGameOverAnim, when both
+                    // counters finish.
                     soundFX.loop = false;
                     soundFX.Stop();
                     animateTotalScore = false;
@@ -1069,6 +1069,10 @@ public class GameGUI : MonoBehaviour
     private void loadGameOverAnim()
     {
         loadingGameOver = false;
+        // The counters start now, with the score sound looping until both finish.
+        soundFX.clip = scoreSoundFX;
+        soundFX.loop = true;
+        soundFX.Play();
         penguinLeftRight();
         cloud1Left();
         cloud2Left();

@@ -405,7 +405,7 @@ public class HomePage : MonoBehaviour
 	{
 		iTween.MoveFrom(bigCloud2Tween, iTween.Hash("x", 0, "time", 10, "loopType", "loop", "easeType", "linear"));
 
-		Sprite temp = m_spriteManagerScript.getSpriteForName(bigCloud1);
+		Sprite temp = m_spriteManagerScript.getSpriteForName(bigCloud2);
 		iTween.MoveFrom(bigCloud22Tween, iTween.Hash("x", temp.UV.width, "time", 10, "loopType", "loop", "easeType", "linear"));
 	}
 

@@ -104,7 +104,7 @@ public class JumpBox : MonoBehaviour
 		if(isMovingHorizontal)
 		{
 			// Moves only while the game runs or slows down, and freezes in any other state.
-			if(GameControl.gameState == GameState.running || GameControl.gameState == GameState.slowdown)
+			if(GameControl.gameState == GameState.playing || GameControl.gameState == GameState.slowdown)
 			{
 				if(flyRight)
 				{
@@ -134,7 +134,7 @@ public class JumpBox : MonoBehaviour
 		
 		if(isMovingVertical)
 		{
-			if(GameControl.gameState == GameState.running || GameControl.gameState == GameState.slowdown)
+			if(GameControl.gameState == GameState.playing || GameControl.gameState == GameState.slowdown)
 			{
 				if(flyUp)
 				{

@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Splash. It shows designedByBone full-screen for half a second, then moves to nextScene, either
-/// directly or through LoadingScene.
+/// directly or through the Loading scene.
 /// </summary>
 public class Logo : MonoBehaviour
 {
@@ -61,9 +61,9 @@ public class Logo : MonoBehaviour
 	{
 		if( m_ShowLoadingScene == true )
 		{
-			// Both branches save nextScene under LoadScene.
-			PlayerPrefs.SetString("LoadScene", nextScene);
-			Application.LoadLevel("LoadingScene");
+			// The Loading scene loads the scene saved under LoadLevel.
+			PlayerPrefs.SetString("LoadLevel", nextScene);
+			Application.LoadLevel("Loading");
 		}
 		else
 		{

@@ -44,7 +44,7 @@ public class Playermovement : MonoBehaviour {
 	{
 		rigidbody.velocity = new Vector3(0,rigidbody.velocity.y,0);
 		
-		if(GameControl.gameState ==GameState.normal || GameControl.gameState == GameState.slowdown)
+		if(GameControl.gameState ==GameState.playing || GameControl.gameState == GameState.slowdown)
 		{
 			if(Application.isEditor) {
 				Vector3 newPos = new Vector3(transform.position.x, transform.position.y, 
