@@ -204,7 +204,8 @@ public static class Scenes
 		player.tag = "Player";
 		player.transform.position = new Vector3(0, 1, 0);
 		player.AddComponent<Rigidbody>();
-		player.AddComponent<BoxCollider>();
+		// Deep enough to meet the pickups and enemies, which stand 1.5 units nearer the camera.
+		player.AddComponent<BoxCollider>().size = new Vector3(4, 1, 1);
 		Animation anim = player.AddComponent<Animation>();
 		foreach (string clip in new string[] { "jumpUpLeft", "jumpUpRight", "jumpDownLeft", "jumpDownRight" }) anim.AddClip(clip, 0.3f);
 		Playermovement move = player.AddComponent<Playermovement>();

@@ -24,6 +24,13 @@ static class Run
 		return GameControl.SP;
 	}
 
+	/// <summary>Removes the spawned rows, so that nothing but what a test puts there stands near the player.</summary>
+	public static void clearRows()
+	{
+		foreach (JumpBox box in Engine.findAll<JumpBox>()) Object.Destroy(box.gameObject);
+		Engine.frame();
+	}
+
 	public static Transform player { get { return GameControl.SP.player; } }
 
 	public static T get<T>(object o, string field)
@@ -55,5 +62,39 @@ static class Run
 	public static void clean()
 	{
 		Assert.DoesNotContain(Engine.log, l => l.StartsWith("Error"));
+	}
+}
+
+/// <summary>Tilts the device toward the platform the player can reach, as a player would.</summary>
+static class Bot
+{
+	public static void steer()
+	{
+		Transform p = Run.player;
+		if (p == null) return;
+		bool rising = p.rigidbody.velocity.y > 0;
+		float best = float.MinValue, z = p.position.z;
+		foreach (JumpBox box in Engine.findAll<JumpBox>())
+		{
+			float y = box.transform.position.y;
+			if (box.tag == "Untagged" || box.tag == "moving" || box.tag == "spring")
+			{
+				if (y < p.position.y + (rising ? 5 : -0.5f) && y > best)
+				{
+					best = y;
+					z = box.transform.position.z;
+				}
+			}
+		}
+		Input.acceleration = new Vector3(0, Mathf.Max(-1, Mathf.Min(1, (z - p.position.z) / 2)), 0);
+	}
+
+	public static void play(float seconds)
+	{
+		for (int i = 0; i < seconds * 30; i++)
+		{
+			steer();
+			Engine.frame();
+		}
 	}
 }
