@@ -107,8 +107,8 @@ public static class Scenes
 		p.buttonSoundFX = new AudioClip("button");
 	}
 
-	/// <summary>A prefab with a box collider on layer 8 and, for a platform or pickup, a JumpBox.</summary>
-	static Transform box(string name, string tag, Vector3 size, bool trigger, bool jumpBox)
+	/// <summary>A prefab with a box collider on layer 8 and a JumpBox.</summary>
+	static Transform box(string name, string tag, Vector3 size, bool trigger, JumpBoxType type)
 	{
 		GameObject g = Engine.prefab(name);
 		g.tag = tag;
@@ -116,15 +116,13 @@ public static class Scenes
 		BoxCollider c = g.AddComponent<BoxCollider>();
 		c.size = size;
 		c.isTrigger = trigger;
-		if (jumpBox)
-		{
-			JumpBox j = g.AddComponent<JumpBox>();
-			j.velocity = 45;
-			j.drag = 5;
-			j.force = 450;
-			j.fallVelocity = -10;
-			j.fallForce = -150;
-		}
+		JumpBox j = g.AddComponent<JumpBox>();
+		j.jumpBoxType = type;
+		j.velocity = 45;
+		j.drag = 5;
+		j.force = 450;
+		j.fallVelocity = -10;
+		j.fallForce = -150;
 		return g.transform;
 	}
 
@@ -137,29 +135,28 @@ public static class Scenes
 
 	static void game()
 	{
-		Transform platform = box("platform", "Untagged", new Vector3(1, 0.5f, 2), false, true);
-		Transform breakable = box("breakablePlatform", "Untagged", new Vector3(1, 0.5f, 2), false, true);
+		Transform platform = box("platform", "Untagged", new Vector3(1, 0.5f, 2), false, JumpBoxType.platform);
+		Transform breakable = box("breakablePlatform", "Untagged", new Vector3(1, 0.5f, 2), false, JumpBoxType.platform);
 		breakable.GetComponent<JumpBox>().isBreakable = true;
 		breakable.gameObject.AddComponent<Animation>().AddClip("break", 0.3f);
-		Transform horizontal = box("movingPlatformHorizontal", "moving", new Vector3(1, 0.5f, 2), false, true);
+		Transform horizontal = box("movingPlatformHorizontal", "moving", new Vector3(1, 0.5f, 2), false, JumpBoxType.platform);
 		horizontal.GetComponent<JumpBox>().isMovingHorizontal = true;
 		horizontal.GetComponent<JumpBox>().minPosX = -5;
 		horizontal.GetComponent<JumpBox>().maxPosX = 5;
-		Transform vertical = box("movingPlatformVertical", "moving", new Vector3(1, 0.5f, 2), false, true);
+		Transform vertical = box("movingPlatformVertical", "moving", new Vector3(1, 0.5f, 2), false, JumpBoxType.platform);
 		vertical.GetComponent<JumpBox>().isMovingVertical = true;
-		Transform spring = box("spring", "spring", new Vector3(1, 0.5f, 1), false, true);
-		spring.GetComponent<JumpBox>().jumpBoxType = JumpBoxType.spring;
+		Transform spring = box("spring", "spring", new Vector3(1, 0.5f, 1), false, JumpBoxType.spring);
 		spring.GetComponent<JumpBox>().velocity = 70;
 		spring.GetComponent<JumpBox>().drag = 4;
 		spring.GetComponent<JumpBox>().force = 700;
 		spring.gameObject.AddComponent<Spring>();
 		spring.gameObject.AddComponent<Animation>().AddClip("spring", 0.3f);
-		Transform coin = box("coin", "coin", Vector3.one, true, true);
-		Transform fish = box("fish", "fish", Vector3.one, true, true);
-		Transform seagull = box("seagull", "seagull", new Vector3(1, 1, 1.5f), false, true);
-		Transform seal = box("seal", "seal", new Vector3(1, 1, 1.5f), false, true);
-		Transform snail = box("snail", "snail", new Vector3(1, 1, 1.5f), false, true);
-		Transform et = box("ET", "ET", new Vector3(1, 1, 1.5f), false, true);
+		Transform coin = box("coin", "coin", Vector3.one, true, JumpBoxType.coin);
+		Transform fish = box("fish", "fish", Vector3.one, true, JumpBoxType.fish);
+		Transform seagull = box("seagull", "seagull", new Vector3(1, 1, 1.5f), false, JumpBoxType.enemy);
+		Transform seal = box("seal", "seal", new Vector3(1, 1, 1.5f), false, JumpBoxType.enemy);
+		Transform snail = box("snail", "snail", new Vector3(1, 1, 1.5f), false, JumpBoxType.enemy);
+		Transform et = box("ET", "ET", new Vector3(1, 1, 1.5f), false, JumpBoxType.enemy);
 		GameObject rocket = Engine.prefab("rocket");
 		rocket.AddComponent<Renderer>();
 		GameObject background = Engine.prefab("background");

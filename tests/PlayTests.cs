@@ -61,8 +61,9 @@ public class PlayTests
 	public void The_camera_follows_up_never_down_and_the_score_is_the_highest_height()
 	{
 		Run.game();
+		Run.clearRows();
 		Transform camera = GameControl.SP.transform;
-		float lastCamera = camera.position.y, highest = Run.player.position.y;
+		float lastCamera = camera.position.y, highest = GameGUI.score;
 		for (int i = 0; i < 120; i++)
 		{
 			Engine.frame();

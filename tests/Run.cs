@@ -24,10 +24,12 @@ static class Run
 		return GameControl.SP;
 	}
 
-	/// <summary>Removes the spawned rows, so that nothing but what a test puts there stands near the player.</summary>
+	/// <summary>Removes the spawned rows and spawns no more, so that nothing but what a test puts
+	/// there stands near the player.</summary>
 	public static void clearRows()
 	{
 		foreach (JumpBox box in Engine.findAll<JumpBox>()) Object.Destroy(box.gameObject);
+		set(GameControl.SP, "platformsSpawnedUpTo", 1e6f);
 		Engine.frame();
 	}
 

@@ -9,6 +9,8 @@ namespace UnityEngine
 	{
 		public string name;
 		internal bool destroyed;
+		/// <summary>Destroy was called; physics and raycasts no longer see it.</summary>
+		internal bool dying;
 
 		/// <summary>Clones the original's GameObject with copies of its components; Awake runs at once.</summary>
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -34,7 +36,9 @@ namespace UnityEngine
 		/// <summary>Destroys at the end of the frame; a destroyed object then compares equal to null.</summary>
 		public static void Destroy(Object obj)
 		{
-			if (obj != null) Engine.destroyQueue.Add(obj);
+			if (obj == null) return;
+			obj.dying = true;
+			Engine.destroyQueue.Add(obj);
 		}
 
 		public static bool operator ==(Object a, Object b)

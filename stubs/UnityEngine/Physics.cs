@@ -90,7 +90,7 @@ namespace UnityEngine
 				{
 					foreach (Collider other in colliders)
 					{
-						if (other.destroyed || !other.enabled || other.gameObject == body.gameObject || !own.bounds.Intersects(other.bounds)) continue;
+						if (other.gameObject.dying || !other.enabled || other.gameObject == body.gameObject || !own.bounds.Intersects(other.bounds)) continue;
 						now.Add(other);
 						if (other.isTrigger || own.isTrigger)
 						{
@@ -112,7 +112,7 @@ namespace UnityEngine
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider c in Engine.findAll<Collider>())
 			{
-				if (c.enabled && c.bounds.IntersectRay(ray)) hits.Add(new RaycastHit { collider = c });
+				if (c.enabled && !c.gameObject.dying && c.bounds.IntersectRay(ray)) hits.Add(new RaycastHit { collider = c });
 			}
 			return hits.ToArray();
 		}
