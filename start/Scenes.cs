@@ -153,10 +153,12 @@ public static class Scenes
 		spring.gameObject.AddComponent<Animation>().AddClip("spring", 0.3f);
 		Transform coin = box("coin", "coin", Vector3.one, true, JumpBoxType.coin);
 		Transform fish = box("fish", "fish", Vector3.one, true, JumpBoxType.fish);
-		Transform seagull = box("seagull", "seagull", new Vector3(1, 1, 1.5f), false, JumpBoxType.enemy);
-		Transform seal = box("seal", "seal", new Vector3(1, 1, 1.5f), false, JumpBoxType.enemy);
-		Transform snail = box("snail", "snail", new Vector3(1, 1, 1.5f), false, JumpBoxType.enemy);
-		Transform et = box("ET", "ET", new Vector3(1, 1, 1.5f), false, JumpBoxType.enemy);
+		// Enemies stand tall, so that the player who meets one from below is still under it after
+		// Playermovement lifts it by one unit.
+		Transform seagull = box("seagull", "seagull", new Vector3(1, 3.5f, 1.5f), false, JumpBoxType.enemy);
+		Transform seal = box("seal", "seal", new Vector3(1, 3.5f, 1.5f), false, JumpBoxType.enemy);
+		Transform snail = box("snail", "snail", new Vector3(1, 3.5f, 1.5f), false, JumpBoxType.enemy);
+		Transform et = box("ET", "ET", new Vector3(1, 3.5f, 1.5f), false, JumpBoxType.enemy);
 		GameObject rocket = Engine.prefab("rocket");
 		rocket.AddComponent<Renderer>();
 		GameObject background = Engine.prefab("background");

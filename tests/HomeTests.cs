@@ -117,7 +117,6 @@ public class HomeTests
 	public void Penguin_now_and_then_plays_its_frames_there_and_back()
 	{
 		Run.scene("Home");
-		UnityEngine.Random.seed = 1;
 		List<string> frames = new List<string>();
 		for (int i = 0; i < 900; i++)
 		{

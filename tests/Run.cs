@@ -8,18 +8,19 @@ using Xunit;
 /// <summary>Drives the start's scenes through the engine stand-in, as a player would.</summary>
 static class Run
 {
-	/// <summary>A fresh run in the named scene, after its first frame.</summary>
-	public static void scene(string name)
+	/// <summary>A fresh run in the named scene, after its first frame, with the random numbers seeded.</summary>
+	public static void scene(string name, int seed = 1)
 	{
 		Scenes.start();
+		Random.seed = seed;
 		Engine.loadScene(name);
 		Engine.frame();
 	}
 
 	/// <summary>The Game scene, past its start screen when play is set.</summary>
-	public static GameControl game(bool play = true)
+	public static GameControl game(bool play = true, int seed = 1)
 	{
-		scene("Game");
+		scene("Game", seed);
 		if (play) Assert.True(Engine.clickButton("start"));
 		return GameControl.SP;
 	}

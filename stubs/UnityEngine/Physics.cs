@@ -73,8 +73,9 @@ namespace UnityEngine
 		/// <summary>The colliders each body touched at the last step.</summary>
 		internal static Dictionary<Rigidbody, HashSet<Collider>> contacts = new Dictionary<Rigidbody, HashSet<Collider>>();
 
-		/// <summary>Moves each body, then tells its scripts what its collider overlaps:
-		/// OnCollisionEnter then OnCollisionStay, or OnTriggerStay for a trigger.</summary>
+		/// <summary>Moves each body, then tells its scripts what its collider overlaps: OnCollisionEnter
+		/// at the first touch, and OnCollisionStay at it and every step after while they touch, or
+		/// OnTriggerStay for a trigger.</summary>
 		internal static void simulate(float dt)
 		{
 			List<Collider> colliders = Engine.findAll<Collider>();
@@ -98,7 +99,9 @@ namespace UnityEngine
 						}
 						else
 						{
-							Engine.send(body.gameObject, before.Contains(other) ? "OnCollisionStay" : "OnCollisionEnter", new Collision { collider = other });
+							Collision c = new Collision { collider = other };
+							if (!before.Contains(other)) Engine.send(body.gameObject, "OnCollisionEnter", c);
+							if (!body.dying) Engine.send(body.gameObject, "OnCollisionStay", c);
 						}
 						if (body.destroyed) break;
 					}
