@@ -115,9 +115,9 @@ public class DangerTests
 		Bot.play(10);
 		Assert.True(Run.player.position.y > 60);
 		Run.clearRows();
-		float top = GameControl.SP.transform.position.y;
 		until(() => GameControl.gameState == GameState.gameover);
-		Assert.True(Run.player.position.y < GameControl.SP.transform.position.y - GameControl.SP.backgroundHeight);
+		float top = GameControl.SP.transform.position.y;
+		Assert.True(Run.player.position.y < top - GameControl.SP.backgroundHeight);
 		until(() => Run.player == null);
 		Assert.True(Run.player == null);
 		Assert.True(GameControl.SP.transform.position.y < top);
