@@ -13,8 +13,10 @@ public class PlayTests
 
 	static Playermovement move { get { return Run.player.GetComponent<Playermovement>(); } }
 
+	/// <summary>Waits for the player to bounce and come down again.</summary>
 	static void untilFalling()
 	{
+		for (int i = 0; i < 90 && Run.player.rigidbody.velocity.y <= 0; i++) Engine.frame();
 		for (int i = 0; i < 90 && !(move.isFalling && Run.player.rigidbody.velocity.y < 0); i++) Engine.frame();
 	}
 

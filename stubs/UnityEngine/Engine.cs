@@ -171,12 +171,13 @@ namespace UnityEngine
 			if (pendingScene != null && unscaledTime >= pendingAt - 1e-4f) loadScene(pendingScene);
 		}
 
-		/// <summary>A tap at a point in screen pixels (y down): the mouse button goes down in this frame,
-		/// and the first control under the point takes the click.</summary>
+		/// <summary>A tap at a point in screen pixels (y down): the mouse button goes down in one frame,
+		/// where the first control under the point takes the click, and comes up in the next.</summary>
 		public static void click(float x, float y)
 		{
 			Input.press(x, y);
 			GUI.click = new Vector2(x, y);
+			frame();
 			frame();
 		}
 
