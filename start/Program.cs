@@ -34,6 +34,7 @@ public static class Program
 	public static void Main()
 	{
 		Scenes.start();
+		UnityEngine.Random.seed = Environment.TickCount;
 		Engine.frame();
 		print();
 		string line;

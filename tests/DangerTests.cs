@@ -3,20 +3,13 @@ using Xunit;
 
 public class DangerTests
 {
-	static Transform spawn(Transform prefab, Vector3 at)
-	{
-		Transform t = (Transform)Object.Instantiate(prefab, at, prefab.rotation);
-		t.GetComponent<JumpBox>().player = Run.player;
-		return t;
-	}
-
 	static Transform enemy(string tag, float dy)
 	{
 		foreach (Level level in GameControl.SP.levels)
 		{
 			foreach (Transform e in level.enemyPrefabs)
 			{
-				if (e.tag == tag) return spawn(e, new Vector3(-1.5f, Run.player.position.y + dy, Run.player.position.z));
+				if (e.tag == tag) return Run.spawn(e, new Vector3(-1.5f, Run.player.position.y + dy, Run.player.position.z));
 			}
 		}
 		return null;
@@ -87,7 +80,8 @@ public class DangerTests
 		enemy("snail", 4);
 		until(() => GameControl.gameState == GameState.slowdown);
 		Assert.Equal(0.5f, Time.timeScale);
-		Assert.False(Engine.clickButton("pause") && GameControl.gameState == GameState.pause);
+		Assert.True(Engine.clickButton("pause"));
+		Assert.Equal(GameState.slowdown, GameControl.gameState);
 		Engine.seconds(5.8f);
 		Assert.Equal(GameState.slowdown, GameControl.gameState);
 		Engine.seconds(0.4f);
@@ -101,7 +95,7 @@ public class DangerTests
 		GameControl game = Run.game();
 		Run.clearRows();
 		Transform camera = game.transform;
-		Transform e = spawn(game.levels[0].enemyPrefabs[0], new Vector3(-1.5f, camera.position.y + 5, 0));
+		Transform e = Run.spawn(game.levels[0].enemyPrefabs[0], new Vector3(-1.5f, camera.position.y + 5, 0));
 		// Orthographic size 10: 20 world units fill the 960 pixels.
 		Engine.click(320, 480 - 5 * 960 / 20f);
 		Engine.seconds(0.3f);

@@ -21,14 +21,16 @@ public class HomeTests
 		Run.clean();
 	}
 
-	[Fact]
-	public void Achievement_goes_through_Loading_to_the_achievement_scene()
+	[Theory]
+	[InlineData("achievement", "Achievement")]
+	[InlineData("tutorial", "tutorial")]
+	public void Achievement_and_tutorial_go_through_Loading_to_their_scenes(string button, string scene)
 	{
 		Run.scene("Home");
-		Assert.True(Engine.clickButton("achievement"));
-		Assert.Equal("Achievement", PlayerPrefs.GetString("LoadLevel"));
+		Assert.True(Engine.clickButton(button));
+		Assert.Equal(scene, PlayerPrefs.GetString("LoadLevel"));
 		Assert.Equal("Loading", Run.nextScene(1));
-		Assert.Equal("Achievement", Run.nextScene(1));
+		Assert.Equal(scene, Run.nextScene(1));
 	}
 
 	[Fact]
@@ -46,16 +48,6 @@ public class HomeTests
 		Assert.False(Run.shows("achievement"));
 		Assert.Equal(40, first("bone").rect.x);
 		Assert.Equal(120, first("line2").rect.x);
-	}
-
-	[Fact]
-	public void Tutorial_goes_through_Loading_to_the_tutorial()
-	{
-		Run.scene("Home");
-		Assert.True(Engine.clickButton("tutorial"));
-		Assert.Equal("tutorial", PlayerPrefs.GetString("LoadLevel"));
-		Assert.Equal("Loading", Run.nextScene(1));
-		Assert.Equal("tutorial", Run.nextScene(1));
 	}
 
 	[Fact]

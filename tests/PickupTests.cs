@@ -4,13 +4,6 @@ using Xunit;
 
 public class PickupTests
 {
-	static Transform spawn(Transform prefab, Vector3 at)
-	{
-		Transform t = (Transform)Object.Instantiate(prefab, at, prefab.rotation);
-		t.GetComponent<JumpBox>().player = Run.player;
-		return t;
-	}
-
 	static Vector3 atPlayer { get { return new Vector3(-1.5f, Run.player.position.y, Run.player.position.z); } }
 
 	[Fact]
@@ -18,7 +11,7 @@ public class PickupTests
 	{
 		GameControl game = Run.game();
 		Run.clearRows();
-		Transform coin = spawn(game.coinPrefab, atPlayer);
+		Transform coin = Run.spawn(game.coinPrefab, atPlayer);
 		Engine.frame();
 		Assert.Equal(1, GameControl.coinCount);
 		Assert.True(coin == null);
@@ -36,7 +29,7 @@ public class PickupTests
 		Assert.False(game.reachConvertRocket());
 		GameControl.coinCount = 9;
 		Assert.True(game.reachConvertRocket());
-		spawn(game.coinPrefab, atPlayer);
+		Run.spawn(game.coinPrefab, atPlayer);
 		Engine.frame();
 		Assert.Equal(0, GameControl.coinCount);
 		Transform r = rocket;
@@ -49,7 +42,7 @@ public class PickupTests
 		Engine.seconds(1);
 		Assert.True(Run.player.position.y > y + 20);
 		// A bounce while on the rocket: the rocket drops away once the player starts falling.
-		spawn(game.levels[0].platformPrefabs[0], Run.player.position);
+		Run.spawn(game.levels[0].platformPrefabs[0], Run.player.position);
 		Engine.seconds(1);
 		Assert.False(game.currAttachToRocket);
 		Assert.True(r.parent == null && r.position.y < Run.player.position.y);
@@ -63,7 +56,7 @@ public class PickupTests
 		GameControl game = Run.game();
 		Run.clearRows();
 		GameControl.coinCount = 9;
-		spawn(game.coinPrefab, atPlayer);
+		Run.spawn(game.coinPrefab, atPlayer);
 		Engine.seconds(0.3f);
 		Assert.True(game.currAttachToRocket);
 		Engine.seconds(2.9f);
@@ -80,7 +73,7 @@ public class PickupTests
 		game.currAttachToRocket = true;
 		GameControl.playerEnergy = 10;
 		GameControl.coinCount = 5;
-		spawn(game.coinPrefab, atPlayer);
+		Run.spawn(game.coinPrefab, atPlayer);
 		Engine.frame();
 		Assert.Equal(5, GameControl.coinCount);
 		Assert.Equal(25, GameControl.playerEnergy);
@@ -96,12 +89,12 @@ public class PickupTests
 		GameControl game = Run.game();
 		Run.clearRows();
 		GameControl.playerEnergy = 20;
-		Transform fish = spawn(game.fishPrefab, atPlayer);
+		Transform fish = Run.spawn(game.fishPrefab, atPlayer);
 		Engine.frame();
 		Assert.Equal(35, GameControl.playerEnergy);
 		Assert.True(fish == null);
 		GameControl.playerEnergy = 50;
-		spawn(game.fishPrefab, atPlayer);
+		Run.spawn(game.fishPrefab, atPlayer);
 		Engine.frame();
 		Assert.Equal(60, GameControl.playerEnergy);
 	}
@@ -112,7 +105,7 @@ public class PickupTests
 		GameControl game = Run.game();
 		Run.clearRows();
 		for (int i = 0; i < 90 && Run.player.rigidbody.velocity.y > -1; i++) Engine.frame();
-		Transform spring = spawn(game.springPrefab, new Vector3(-0.8f, Run.player.position.y - 1, Run.player.position.z));
+		Transform spring = Run.spawn(game.springPrefab, new Vector3(-0.8f, Run.player.position.y - 1, Run.player.position.z));
 		for (int i = 0; i < 30 && spring.animation.playing == null; i++) Engine.frame();
 		Assert.Equal("spring", spring.animation.playing);
 		Assert.Equal("spring", game.soundFX.clip.name);

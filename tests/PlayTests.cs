@@ -4,13 +4,6 @@ using Xunit;
 
 public class PlayTests
 {
-	static Transform spawn(Transform prefab, Vector3 at)
-	{
-		Transform t = (Transform)Object.Instantiate(prefab, at, prefab.rotation);
-		if (t.GetComponent<JumpBox>() != null) t.GetComponent<JumpBox>().player = Run.player;
-		return t;
-	}
-
 	static Playermovement move { get { return Run.player.GetComponent<Playermovement>(); } }
 
 	/// <summary>Waits for the player to bounce and come down again.</summary>
@@ -50,7 +43,7 @@ public class PlayTests
 		Assert.True(Run.player.rigidbody.velocity.y > 0);
 		Assert.Equal("jump", game.soundFX.clip.name);
 		untilFalling();
-		JumpBox box = spawn(game.levels[0].platformPrefabs[0], below(1.2f)).GetComponent<JumpBox>();
+		JumpBox box = Run.spawn(game.levels[0].platformPrefabs[0], below(1.2f)).GetComponent<JumpBox>();
 		box.velocity = 30;
 		box.drag = 2;
 		for (int i = 0; i < 30 && Run.player.rigidbody.drag != 2; i++) Engine.frame();
@@ -114,10 +107,10 @@ public class PlayTests
 	{
 		GameControl game = Run.game();
 		float camera = game.transform.position.y;
-		Transform low = spawn(game.coinPrefab, new Vector3(-1.5f, camera - 10.5f, 4));
-		Transform kept = spawn(game.coinPrefab, new Vector3(-1.5f, camera - 9.5f, 4));
-		Transform enemy = spawn(game.levels[0].enemyPrefabs[0], new Vector3(-1.5f, camera - 15, 4));
-		Transform lowEnemy = spawn(game.levels[0].enemyPrefabs[0], new Vector3(-1.5f, camera - 20.5f, 4));
+		Transform low = Run.spawn(game.coinPrefab, new Vector3(-1.5f, camera - 10.5f, 4));
+		Transform kept = Run.spawn(game.coinPrefab, new Vector3(-1.5f, camera - 9.5f, 4));
+		Transform enemy = Run.spawn(game.levels[0].enemyPrefabs[0], new Vector3(-1.5f, camera - 15, 4));
+		Transform lowEnemy = Run.spawn(game.levels[0].enemyPrefabs[0], new Vector3(-1.5f, camera - 20.5f, 4));
 		Run.get<ArrayList>(game, "coins").AddRange(new Transform[] { low, kept });
 		Run.get<ArrayList>(game, "enemies").AddRange(new Transform[] { enemy, lowEnemy });
 		Engine.frame();
@@ -130,8 +123,8 @@ public class PlayTests
 	{
 		GameControl game = Run.game();
 		Run.clearRows();
-		Collider spring = spawn(game.springPrefab, below(3)).collider;
-		Transform orange = spawn(game.levels[0].platformPrefabs[0], below(3));
+		Collider spring = Run.spawn(game.springPrefab, below(3)).collider;
+		Transform orange = Run.spawn(game.levels[0].platformPrefabs[0], below(3));
 		orange.GetComponent<JumpBox>().jumpBoxType = JumpBoxType.orange;
 		Engine.frame();
 		Assert.True(spring.enabled && orange.collider.enabled);
@@ -149,7 +142,7 @@ public class PlayTests
 		GameControl game = Run.game();
 		Run.clearRows();
 		untilFalling();
-		Transform box = spawn(game.levels[0].platformPrefabs[1], below(1.2f));
+		Transform box = Run.spawn(game.levels[0].platformPrefabs[1], below(1.2f));
 		for (int i = 0; i < 30 && box.animation.playing == null; i++) Engine.frame();
 		Assert.Equal("break", box.animation.playing);
 		Assert.True(box != null);
@@ -162,8 +155,8 @@ public class PlayTests
 	{
 		GameControl game = Run.game();
 		Run.clearRows();
-		Transform across = spawn(game.movingPlatformHorizontalPrefab, new Vector3(0, 40, 0));
-		Transform up = spawn(game.movingPlatformVerticalPrefab, new Vector3(0, 44, 4));
+		Transform across = Run.spawn(game.movingPlatformHorizontalPrefab, new Vector3(0, 40, 0));
+		Transform up = Run.spawn(game.movingPlatformVerticalPrefab, new Vector3(0, 44, 4));
 		up.GetComponent<JumpBox>().minPosY = 44;
 		up.GetComponent<JumpBox>().maxPosY = 47;
 		float minZ = 0, maxZ = 0, minY = 44, maxY = 44;

@@ -34,6 +34,14 @@ static class Run
 		Engine.frame();
 	}
 
+	/// <summary>A clone of a prefab, as GameControl makes them.</summary>
+	public static Transform spawn(Transform prefab, Vector3 at)
+	{
+		Transform t = (Transform)Object.Instantiate(prefab, at, prefab.rotation);
+		t.GetComponent<JumpBox>().player = player;
+		return t;
+	}
+
 	public static Transform player { get { return GameControl.SP.player; } }
 
 	public static T get<T>(object o, string field)

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public static bool isEditor;
 		public static string persistentDataPath { get { return System.IO.Path.GetTempPath(); } }
 		public static int loadedLevel { get { return Engine.sceneIndex; } }
-		public static string loadedLevelName { get { return Engine.sceneName; } }
 
 		/// <summary>The scene replaces this one at the end of the frame.</summary>
 		public static void LoadLevel(string name) { Engine.requestLoad(name, 0); }

@@ -97,7 +97,8 @@ namespace UnityEngine
 			return g;
 		}
 
-		/// <summary>Back to a fresh start: no scenes, no objects, no preferences, default settings.</summary>
+		/// <summary>Back to a fresh start: no scenes, no objects, no preferences, default settings, the
+		/// random numbers seeded with 0.</summary>
 		public static void reset()
 		{
 			sceneNames.Clear();
@@ -105,6 +106,7 @@ namespace UnityEngine
 			loadScene(null);
 			sceneIndex = -1;
 			log.Clear();
+			Random.seed = 0;
 			PlayerPrefs.prefs.Clear();
 			Time.time = 0;
 			Time.timeScale = 1;

@@ -4,27 +4,24 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Impulse }
+	public enum ForceMode { Force }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
 		public float drag;
-		public float mass = 1;
-		public bool useGravity = true;
 		Vector3 force;
 
+		/// <summary>A force on a body of mass 1, for the next step.</summary>
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
-			if (mode == ForceMode.Impulse) velocity = velocity + f * (1 / mass);
-			else force = force + f;
+			force = force + f;
 		}
 
 		/// <summary>One step: gravity and the forces added since the last step, drag, then the move.</summary>
 		internal void integrate(float dt)
 		{
-			Vector3 a = force * (1 / mass);
-			if (useGravity) a = a + Physics.gravity;
+			Vector3 a = force + Physics.gravity;
 			velocity = velocity + a * dt;
 			velocity = velocity * Mathf.Clamp01(1 - drag * dt);
 			force = Vector3.zero;
