@@ -50,7 +50,7 @@ namespace UnityEngine
 			sceneBuilders.Add(build);
 		}
 
-		public static string sceneAt(int index)
+		internal static string sceneAt(int index)
 		{
 			return index >= 0 && index < sceneNames.Count ? sceneNames[index] : null;
 		}
@@ -67,7 +67,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			invokes.Clear();
 			Physics.contacts.Clear();
-			GUI.focus = null;
+			GUI.reset();
 			sceneName = name;
 			sceneIndex = sceneNames.IndexOf(name);
 			building = true;
@@ -112,7 +112,6 @@ namespace UnityEngine
 			Time.timeScale = 1;
 			unscaledTime = fixedTime = 0;
 			Input.reset();
-			GUI.reset();
 			WWW.server = null;
 			Application.isEditor = false;
 			Screen.width = 640;
