@@ -111,8 +111,6 @@ namespace UnityEngine
 		{
 			if (!Engine.send(this, methodName, value)) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 	}
 
 	public class Component : Object
@@ -127,7 +125,6 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 
 		/// <summary>A copy of this component for a clone of its object.</summary>
 		internal virtual Component copyFor(GameObject clone)
@@ -192,11 +189,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Behaviour : Component
-	{
-	}
-
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		internal bool awoken, started;
 
