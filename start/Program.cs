@@ -74,7 +74,7 @@ public static class Program
 					iPhoneSettings.internetReachability = w[1] == "on" ? iPhoneNetworkReachability.ReachableViaWiFiNetwork : iPhoneNetworkReachability.NotReachable;
 					break;
 				case "pref":
-					string value = line.Substring(line.IndexOf(w[2]) + w[2].Length).Trim();
+					string value = string.Join(" ", w, 3, w.Length - 3);
 					if (w[2] == "int") PlayerPrefs.SetInt(w[1], int.Parse(value));
 					else if (w[2] == "float") PlayerPrefs.SetFloat(w[1], number(value));
 					else PlayerPrefs.SetString(w[1], value);
@@ -98,7 +98,7 @@ public static class Program
 				default: Console.WriteLine(help); break;
 			}
 		}
-		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
 		{
 			Console.WriteLine("bad command: " + line + "\n" + help);
 		}
