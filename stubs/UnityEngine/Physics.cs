@@ -78,7 +78,7 @@ namespace UnityEngine
 			List<Collider> colliders = Engine.findAll<Collider>();
 			foreach (Rigidbody body in Engine.findAll<Rigidbody>())
 			{
-				if (body.destroyed) continue;
+				if (body.gameObject.dying) continue;
 				body.integrate(dt);
 				Collider own = body.collider;
 				HashSet<Collider> before;
@@ -98,9 +98,9 @@ namespace UnityEngine
 						{
 							Collision c = new Collision { collider = other };
 							if (!before.Contains(other)) Engine.send(body.gameObject, "OnCollisionEnter", c);
-							if (!body.dying) Engine.send(body.gameObject, "OnCollisionStay", c);
+							Engine.send(body.gameObject, "OnCollisionStay", c);
 						}
-						if (body.destroyed) break;
+						if (body.gameObject.dying) break;
 					}
 				}
 				contacts[body] = now;
