@@ -91,6 +91,7 @@ public class PlayTests
 			Assert.False(slots.Contains(slot));
 			slots.Add(slot);
 			Assert.InRange(y, 3, 26);
+			Assert.NotEqual("moving", box.tag);
 		}
 		ArrayList heights = new ArrayList(rows.Keys);
 		heights.Sort();
