@@ -41,6 +41,15 @@ public static class Scenes
 		return new GameObject(name).AddComponent<AudioSource>();
 	}
 
+	/// <summary>A screen's object: its sound source, its sprite manager, then its script.</summary>
+	static T screen<T>(string name) where T : MonoBehaviour, new()
+	{
+		GameObject g = new GameObject(name);
+		g.AddComponent<AudioSource>();
+		g.AddComponent<SpriteManager>();
+		return g.AddComponent<T>();
+	}
+
 	static void logo()
 	{
 		Logo logo = new GameObject("Logo").AddComponent<Logo>();
@@ -51,10 +60,7 @@ public static class Scenes
 
 	static void loading()
 	{
-		GameObject g = new GameObject("Loading");
-		g.AddComponent<AudioSource>();
-		g.AddComponent<SpriteManager>();
-		Loading l = g.AddComponent<Loading>();
+		Loading l = screen<Loading>("Loading");
 		l.spritesheets = new string[] { "loading" };
 		l.background = "loadingBackground";
 		l.loadingWord = "loadingWord";
@@ -62,10 +68,8 @@ public static class Scenes
 
 	static void home()
 	{
-		GameObject g = new GameObject("Home");
-		g.AddComponent<AudioSource>().clip = new AudioClip("menuMusic");
-		g.AddComponent<SpriteManager>();
-		HomePage h = g.AddComponent<HomePage>();
+		HomePage h = screen<HomePage>("Home");
+		h.audio.clip = new AudioClip("menuMusic");
 		h.spritesheets = new string[] { "home" };
 		h.background = "homeBackground";
 		h.bigCloud1 = "bigCloud1";
@@ -93,10 +97,7 @@ public static class Scenes
 
 	static void playerInformation()
 	{
-		GameObject g = new GameObject("PlayerInformation");
-		g.AddComponent<AudioSource>();
-		g.AddComponent<SpriteManager>();
-		PlayerInformation p = g.AddComponent<PlayerInformation>();
+		PlayerInformation p = screen<PlayerInformation>("PlayerInformation");
 		p.spritesheets = new string[] { "playerinfo" };
 		p.playerInformationSheet = "playerInformation";
 		p.nextButton = "nextButton";
