@@ -24,15 +24,17 @@ public static class Program
   pref KEY int|float|string VALUE   set a stored preference
   prefs                 print the stored preferences
   load SCENE            load a scene by name
-  screen                print everything drawn in the last frame
+  screen                print everything drawn in the last frame and what the camera sees
   seed N                seed the random numbers
   pause                 send OnApplicationPause to the scripts
   quit                  send OnApplicationQuit to the scripts and stop";
 
 	static int logShown;
 
-	public static void Main()
+	/// <summary>The argument "lite" starts the lite build.</summary>
+	public static void Main(string[] args)
 	{
+		Scenes.isLiteVersion = args.Length > 0 && args[0] == "lite";
 		Scenes.start();
 		UnityEngine.Random.seed = Environment.TickCount;
 		Engine.frame();
@@ -88,6 +90,7 @@ public static class Program
 					break;
 				case "screen":
 					foreach (GUI.Drawn d in GUI.screen) Console.WriteLine("  " + d);
+					seen();
 					break;
 				case "seed": UnityEngine.Random.seed = (int)number(w[1]); break;
 				case "pause": Engine.sendToAll("OnApplicationPause"); break;
@@ -103,6 +106,35 @@ public static class Program
 			Console.WriteLine("bad command: " + line + "\n" + help);
 		}
 		return true;
+	}
+
+	static float dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+
+	/// <summary>The renderer's part, as text: each collider in the main camera's view, by its tag (its
+	/// name where untagged), with its bounds in screen pixels, y down, as click takes them.</summary>
+	static void seen()
+	{
+		Camera cam = Camera.mainCamera;
+		if (cam == null) return;
+		Vector3 right = cam.transform.rotation * new Vector3(1, 0, 0), up = cam.transform.rotation * new Vector3(0, 1, 0);
+		float h = 2 * cam.orthographicSize, w = h * Screen.width / Screen.height;
+		foreach (Collider c in Engine.findAll<Collider>())
+		{
+			if (c.gameObject.dying) continue;
+			Bounds b = c.bounds;
+			float x1 = float.MaxValue, y1 = float.MaxValue, x2 = float.MinValue, y2 = float.MinValue;
+			for (int i = 0; i < 8; i++)
+			{
+				Vector3 p = new Vector3((i & 1) == 0 ? b.min.x : b.max.x, (i & 2) == 0 ? b.min.y : b.max.y, (i & 4) == 0 ? b.min.z : b.max.z) - cam.transform.position;
+				float x = (dot(p, right) / w + 0.5f) * Screen.width, y = (0.5f - dot(p, up) / h) * Screen.height;
+				x1 = Math.Min(x1, x);
+				x2 = Math.Max(x2, x);
+				y1 = Math.Min(y1, y);
+				y2 = Math.Max(y2, y);
+			}
+			if (x2 < 0 || x1 > Screen.width || y2 < 0 || y1 > Screen.height) continue;
+			Console.WriteLine("  seen " + (c.tag == "Untagged" ? c.gameObject.name : c.tag) + " " + new Rect(x1, y1, x2 - x1, y2 - y1));
+		}
 	}
 
 	static void print()

@@ -12,7 +12,7 @@ public class HomeTests
 		Run.scene("Home");
 		Assert.Equal(175, first("penguinAnim0").rect.y);
 		Assert.True(Engine.clickButton("start"));
-		Engine.frames(3);
+		Engine.frames(1);
 		Assert.Equal("Home", Engine.sceneName);
 		Assert.True(first("penguinAnim0").rect.y < 0);
 		Assert.Equal("Game", PlayerPrefs.GetString("LoadLevel"));

@@ -173,12 +173,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>A tap at a point in screen pixels (y down): the mouse button goes down in one frame,
-		/// where the first control under the point takes the click, and comes up in the next.</summary>
+		/// where the first control under the point takes the click, and comes up 0.1 s later.</summary>
 		public static void click(float x, float y)
 		{
 			Input.press(x, y);
+			Input.upNext = false;
 			GUI.click = new Vector2(x, y);
-			frame();
+			frames(3);
+			Input.up = true;
 			frame();
 		}
 
