@@ -4,9 +4,12 @@ using System;
 [Serializable]
 public class UniqueID : MonoBehaviour
 {
+    // One generator for every call, so two calls in the same clock tick draw different numbers.
+    private static System.Random sharedRandom = new System.Random();
+
     public static string GetUniqueID()
     {
-        System.Random random = new System.Random();
+        System.Random random = sharedRandom;
         // The starting time is 08:00 UTC, not midnight.
         System.DateTime dt1970 = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
         System.DateTime current = System.DateTime.UtcNow;
