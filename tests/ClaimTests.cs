@@ -100,12 +100,16 @@ public class ClaimTests
 	public void Next_posts_the_form_and_the_coupon_claims_the_prize_and_takes_its_height_off_the_total()
 	{
 		form();
+		string posted = null;
+		WWW.Server shop = WWW.server;
+		WWW.server = (string url, Dictionary<string, string> f, out string error) => { posted = url; return shop(url, f, out error); };
 		fill(0, "Bo");
 		fill(1, "bo@mail.example");
 		Assert.True(Engine.clickButton("isFemale"));
 		Assert.True(Engine.clickButton("viewlist"));
 		Engine.click(Run.drawn("selectStore")[1].rect.center.x, Run.drawn("selectStore")[1].rect.center.y);
 		Assert.True(Engine.clickButton("next"));
+		Assert.StartsWith("https://", posted);
 		Assert.Equal("Certificate", Engine.sceneName);
 		Assert.Equal("C000001", PlayerPrefs.GetString("coupondIDForcup"));
 		Assert.Equal("True", PlayerPrefs.GetString("prizeClaimedcup"));
@@ -116,7 +120,7 @@ public class ClaimTests
 	}
 
 	[Fact]
-	public void An_error_answer_is_logged_and_the_form_stays()
+	public void An_error_answer_is_logged_and_the_form_stays_and_can_be_sent_again()
 	{
 		form();
 		PlayerPrefs.SetString("prize", "");
@@ -127,6 +131,21 @@ public class ClaimTests
 		Assert.Contains("WWW Error: 400 Bad Request: prize is missing", Engine.log);
 		Assert.False(PlayerPrefs.HasKey("coupondIDFor"));
 		Assert.Equal("1000", BlurstEncryption.Decrypt(PlayerPrefs.GetString("TotalScore")));
+		PlayerPrefs.SetString("prize", "cup");
+		Assert.True(Engine.clickButton("next"));
+		Assert.Equal("Certificate", Engine.sceneName);
+	}
+
+	[Fact]
+	public void Without_a_store_list_the_form_shows_and_Next_stays_off()
+	{
+		Scenes.start();
+		Engine.loadScene("PlayerInformation");
+		Engine.frame();
+		fill(0, "Bo");
+		fill(1, "bo@mail.example");
+		Assert.True(Run.shows("close"));
+		Assert.False(Run.shows("next") || Run.shows("viewlist"));
 	}
 
 	[Fact]

@@ -52,6 +52,17 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void With_no_saved_volume_the_loading_scene_and_the_game_play_at_full_volume()
+	{
+		Scenes.start();
+		Engine.seconds(0.6f);
+		Assert.Equal(1, Engine.find<Loading>().audio.volume);
+		Engine.loadScene("Game");
+		Engine.frame();
+		Assert.Equal(new float[] { 1, 1, 1 }, new float[] { GameControl.SP.bgMusic1.volume, GameControl.SP.soundFX.volume, GameControl.SP.enemySoundFX.volume });
+	}
+
+	[Fact]
 	public void Music_cross_fades_only_when_the_saved_volume_is_exactly_1()
 	{
 		GameControl game = climb(0.5f);

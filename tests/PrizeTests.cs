@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -50,11 +51,27 @@ public class PrizeTests
 	}
 
 	[Fact]
-	public void Prize_fields_are_split_by_bars_and_a_line_without_its_newline_is_left_out()
+	public void A_failed_list_request_keeps_the_stored_list()
+	{
+		Scenes.start();
+		PlayerPrefs.SetString("prizes", "cup,");
+		WWW.server = new Shop("http://www.shop.example/other.txt", "prizes.txt").answer;
+		Engine.loadScene("Home");
+		Engine.frames(2);
+		Assert.Equal("cup,", PlayerPrefs.GetString("prizes"));
+		Assert.False(PlayerPrefs.HasKey("loadPrize"));
+	}
+
+	[Fact]
+	public void Prize_fields_are_split_by_bars_and_a_line_without_its_newline_is_left_out_whatever_the_decimal_separator()
 	{
 		string file = Path.GetTempFileName();
 		File.WriteAllText(file, "a|12.5|s,|u,|p,|False|ts|tb|ig|ce|False\nb|20|s,|u,|p,|False|ts|tb|ig|ce|False");
 		Scenes.start();
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
 		WWW.server = new Shop(Scenes.prizeURL, file).answer;
 		Engine.loadScene("Home");
 		Engine.frames(2);

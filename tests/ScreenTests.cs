@@ -114,6 +114,7 @@ public class ScreenTests
 		GameGUI.score = 12.4f;
 		Engine.clickButton("pause");
 		Assert.True(Engine.clickButton(button));
+		Assert.Equal(1, Time.timeScale);
 		Assert.Equal("12", BlurstEncryption.Decrypt(PlayerPrefs.GetString("TotalScore")));
 		Assert.Equal(scene, Run.nextScene(1));
 	}

@@ -144,9 +144,9 @@ public class GameControl : MonoBehaviour {
 		
 		coinCount = 0;
 		
-		// Every audio source takes the stored volume, which falls back to -1 when the key has
-		// never been saved.
-		float ran = PlayerPrefs.GetFloat("volume",-1);
+		// Every audio source takes the stored volume, which falls back to 1 (sound on, as the menu's
+		// first run saves) when the key has never been saved.
+		float ran = PlayerPrefs.GetFloat("volume",1);
 		
 		soundFX.volume = ran;
 		
@@ -1017,7 +1017,7 @@ public class GameControl : MonoBehaviour {
 			bgMusic1.Play();
 		}
 		
-		if (PlayerPrefs.GetFloat("volume",-1) == 1)
+		if (PlayerPrefs.GetFloat("volume",1) == 1)
 		{
 			isMusicCrossFading = true;
 		}

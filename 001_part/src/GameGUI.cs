@@ -606,7 +606,8 @@ public class GameGUI : MonoBehaviour
                 soundFX.clip = buttonSoundFX;
                 soundFX.Play();
 
-                // Scores are saved before the achievement scene loads.
+                // Time is restored and the scores are saved before the achievement scene loads.
+                Time.timeScale = 1.0f;
                 CheckHighscore();
                 Application.LoadLevel("Achievement");
             }

@@ -20,7 +20,7 @@ public class PlayerInformation : MonoBehaviour {
 	[HideInInspector]
 	public SpriteManager m_spriteManagerScript;
 	
-	private StoreInformation[] stores;
+	private StoreInformation[] stores = new StoreInformation[0];
 	private bool showList;
 	private int storeListEntry;
 	
@@ -62,7 +62,7 @@ public class PlayerInformation : MonoBehaviour {
 			m_spriteManagerScript.parseSpritesFromFile(spritesheets[i]);
 		}
 		
-		float myVolume  = PlayerPrefs.GetFloat("volume", -1f);
+		float myVolume  = PlayerPrefs.GetFloat("volume", 1f);
 		
 		soundFX.volume = myVolume;
 		transform.audio.volume = myVolume;
@@ -155,7 +155,7 @@ public class PlayerInformation : MonoBehaviour {
 		
 		
 		guiColor = GUI.color;
-		if(playerName != string.Empty && email != string.Empty && email.Contains("@") && email.Contains(".") && isConnectedToInternet) {
+		if(playerName != string.Empty && email != string.Empty && email.Contains("@") && email.Contains(".") && isConnectedToInternet && stores.Length > 0) {
 			validInput = true;
 			GUI.color = Color.white;
 		}
@@ -253,7 +253,7 @@ public class PlayerInformation : MonoBehaviour {
 		
 		PlayerPrefs.SetInt(PlayerPrefs.GetString("prize") + "location", stores[currStore].storeID);
 		
-		string url = "http://www.shop.example/zh-tw/event/maru-jump/api/";
+		string url = "https://www.shop.example/zh-tw/event/maru-jump/api/";
 		WWWForm form = new WWWForm();
 		form.AddField("name", PlayerPrefs.GetString("name"));
 		form.AddField("gender", PlayerPrefs.GetString("gender"));
@@ -299,6 +299,7 @@ public class PlayerInformation : MonoBehaviour {
 		} 
 		else {
 			Debug.Log("WWW Error: " + www.error);
+			clickedNext = false;
 		}
 	}
 	

@@ -46,7 +46,9 @@ public class PrizeManager : MonoBehaviour {
 		WWW www = new WWW(prizeURL);
 		yield return www;
 		
-		parsePrizesToPrefs(www.text);
+		if(www.error == null) {
+			parsePrizesToPrefs(www.text);
+		}
 	}
 	
 	void savePrizesToText(Prize[] prizes) {
@@ -121,7 +123,7 @@ public class PrizeManager : MonoBehaviour {
 			Prize prizeObj = new Prize();
 			prizeObj.prizeName = prize[0];
 			prizeString += prizeObj.prizeName + ",";
-			prizeObj.height = float.Parse(prize[1]);
+			prizeObj.height = float.Parse(prize[1], System.Globalization.CultureInfo.InvariantCulture);
 			PlayerPrefs.SetFloat("prizeHeight" + prizeObj.prizeName, prizeObj.height);
 			PlayerPrefs.SetString("prizeSprites" + prizeObj.prizeName, prize[2]);
 			PlayerPrefs.SetString("prizeURL" + prizeObj.prizeName, prize[3]);
