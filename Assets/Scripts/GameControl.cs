@@ -430,8 +430,7 @@ public class GameControl : MonoBehaviour {
 	/// </summary>
 	public bool reachConvertRocket()
 	{
-		int temp = coinCount + 1; 
-		if (temp == coinConvertToRocketCount)
+		if (coinCount + 1 == coinConvertToRocketCount)
 		{
 			return true;
 		}
@@ -829,7 +828,7 @@ public class GameControl : MonoBehaviour {
 							int subtrack = 0; 
 							for(int kids = child; kids < backgrounds.Count; kids++)
 							{	
-								backgroundCameraOffsets[kids] = (Vector3) (background.position - transform.position + new Vector3(0 ,backgroundHeight * subtrack, 0));
+								backgroundCameraOffsets[kids] = background.position - transform.position + new Vector3(0 ,backgroundHeight * subtrack, 0);
 																
 								
 								((Transform) backgrounds[kids]).GetComponent<Background>().startMoving = true;
@@ -962,7 +961,7 @@ public class GameControl : MonoBehaviour {
 			
 			// Each offset is kept at the same index as its background, so the two lists must
 			// always be added to and removed from together.
-			backgroundCameraOffsets.Add((Vector3) (newBackground.position - transform.position)); 
+			backgroundCameraOffsets.Add(newBackground.position - transform.position); 
 			
 			backgroundsYPos = backgroundsYPos + backgroundHeight;
 			

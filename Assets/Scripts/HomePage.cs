@@ -330,8 +330,7 @@ public class HomePage : MonoBehaviour
 		// penguin animation.
 		if(!playPenguinAnim)
 		{
-			int temp = Random.Range(0, 100);
-			if(temp == 0)
+			if(Random.Range(0, 100) == 0)
 			{
 				playPenguinAnim = true;
 				playPenguinAnimTime = Time.time;

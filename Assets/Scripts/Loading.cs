@@ -29,8 +29,7 @@ public class Loading : MonoBehaviour
 		}
 		
 		// Applies the volume the menu saved.
-		float temp_soundFX_volume = PlayerPrefs.GetFloat("volume", 1);
-		transform.audio.volume = temp_soundFX_volume;
+		transform.audio.volume = PlayerPrefs.GetFloat("volume", 1);
 	}
 
 	void RotateDevice()

@@ -9,14 +9,13 @@ public class UniqueID : MonoBehaviour
 
     public static string GetUniqueID()
     {
-        System.Random random = sharedRandom;
         // The starting time is 08:00 UTC, not midnight.
         System.DateTime dt1970 = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
         System.DateTime current = System.DateTime.UtcNow;
-        double span = ((TimeSpan)(current - dt1970)).TotalSeconds;
+        double span = (current - dt1970).TotalSeconds;
         // Convert.ToInt32 rounds the seconds to the nearest whole number; the random part stays
         // below 1000000000, so it fits in eight hex digits.
-        string uid = string.Format("{0,8:X8}", System.Convert.ToInt32(span)) + "-" + string.Format("{0,8:X8}", System.Convert.ToInt32(random.Next(1000000000)));
+        string uid = string.Format("{0,8:X8}", System.Convert.ToInt32(span)) + "-" + string.Format("{0,8:X8}", sharedRandom.Next(1000000000));
         Debug.Log("Generated UID: " + uid);
         return uid;
     }
