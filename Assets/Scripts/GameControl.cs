@@ -146,15 +146,13 @@ public class GameControl : MonoBehaviour {
 		
 		// Every audio source takes the stored volume, which falls back to 1 (sound on, as the menu's
 		// first run saves) when the key has never been saved.
-		float ran = PlayerPrefs.GetFloat("volume",1);
+		float volume = PlayerPrefs.GetFloat("volume",1);
 		
-		soundFX.volume = ran;
-		
-		audio.volume = ran;
-		bgMusic1.volume = ran;
-		bgMusic2.volume = ran;
-		soundFX.volume = ran;
-		enemySoundFX.volume = ran;
+		audio.volume = volume;
+		bgMusic1.volume = volume;
+		bgMusic2.volume = volume;
+		soundFX.volume = volume;
+		enemySoundFX.volume = volume;
 		
 		
 		currTex = levels[currLevel].getBackground();
@@ -307,7 +305,7 @@ public class GameControl : MonoBehaviour {
 		// each check fills platforms up to 25 units above the player.
 		if (playerHeight > nextPlatformCheck) 
 		{
-			PlatformMaintenaince(); 
+			PlatformMaintenance(); 
 		}
 		
 		// Loops run backwards so that RemoveAt does not shift items that have not been visited
@@ -525,7 +523,7 @@ public class GameControl : MonoBehaviour {
 		Destroy(platform.gameObject);
 	}
 	
-	void PlatformMaintenaince()
+	void PlatformMaintenance()
 	{
 		nextPlatformCheck = player.position.y; 
 		SpawnPlatforms(nextPlatformCheck + 25);
@@ -783,7 +781,7 @@ public class GameControl : MonoBehaviour {
 		{
 			if (playerHeight > nextBackgroundCheck)
 			{
-				BackgroundMaintenaince(); 
+				BackgroundMaintenance(); 
 			}
 		}
 		else
@@ -825,14 +823,14 @@ public class GameControl : MonoBehaviour {
 							// Once a held background reaches the bottom of the screen, it and
 							// every background after it lock their camera offsets, each stacked
 							// one backgroundHeight higher, and then follow the camera.
-							int subtrack = 0; 
+							int stackIndex = 0; 
 							for(int kids = child; kids < backgrounds.Count; kids++)
 							{	
-								backgroundCameraOffsets[kids] = background.position - transform.position + new Vector3(0 ,backgroundHeight * subtrack, 0);
+								backgroundCameraOffsets[kids] = background.position - transform.position + new Vector3(0 ,backgroundHeight * stackIndex, 0);
 																
 								
 								((Transform) backgrounds[kids]).GetComponent<Background>().startMoving = true;
-								subtrack++;
+								stackIndex++;
 							}
 						}
 					}
@@ -899,7 +897,7 @@ public class GameControl : MonoBehaviour {
 	}
 	
 	// REGULAR BACKGROUND 
-	void BackgroundMaintenaince() 
+	void BackgroundMaintenance() 
 	{
 		// Movement-based maintenance runs again after nearly two more background heights of climb.
 		nextBackgroundCheck = player.position.y  + (backgroundHeight * 1.95f);
