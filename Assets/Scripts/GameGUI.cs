@@ -1235,14 +1235,14 @@ public class GameGUI : MonoBehaviour
     {
         // "finishLoading" holds a comma-ended list of PlayerPrefs keys. The trailing empty piece
         // is skipped, and every listed key is deleted when the app is paused.
-        string[] filePathsStr = PlayerPrefs.GetString("finishLoading").Split(',');
-        for (int i = 0; i < filePathsStr.Length - 1; i++) PlayerPrefs.DeleteKey(filePathsStr[i]);
+        string[] keys = PlayerPrefs.GetString("finishLoading").Split(',');
+        for (int i = 0; i < keys.Length - 1; i++) PlayerPrefs.DeleteKey(keys[i]);
     }
 
     void OnApplicationQuit()
     {
         // Same key cleanup as on pause, so the listed keys do not carry over to the next launch.
-        string[] filePathsStr = PlayerPrefs.GetString("finishLoading").Split(',');
-        for (int i = 0; i < filePathsStr.Length - 1; i++) PlayerPrefs.DeleteKey(filePathsStr[i]);
+        string[] keys = PlayerPrefs.GetString("finishLoading").Split(',');
+        for (int i = 0; i < keys.Length - 1; i++) PlayerPrefs.DeleteKey(keys[i]);
     }
 }

@@ -55,19 +55,19 @@ public class Loading : MonoBehaviour
 
 	void OnApplicationPause()
 	{
-		string[] ss = PlayerPrefs.GetString("finishLoading").Split(',');
-		for(int i = 0; i < ss.Length - 1; ++i)
+		string[] keys = PlayerPrefs.GetString("finishLoading").Split(',');
+		for(int i = 0; i < keys.Length - 1; ++i)
 		{
-			PlayerPrefs.DeleteKey( ss[i] );
+			PlayerPrefs.DeleteKey( keys[i] );
 		}
 	}
 
 	void OnApplicationQuit()
 	{
-		string[] ss = PlayerPrefs.GetString("finishLoading").Split(',');
-		for(int i = 0; i < ss.Length - 1; ++i)
+		string[] keys = PlayerPrefs.GetString("finishLoading").Split(',');
+		for(int i = 0; i < keys.Length - 1; ++i)
 		{
-			PlayerPrefs.DeleteKey( ss[i] );
+			PlayerPrefs.DeleteKey( keys[i] );
 		}
 	}
 }

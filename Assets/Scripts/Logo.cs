@@ -76,19 +76,19 @@ public class Logo : MonoBehaviour
 	{
 		// Keys listed in finishLoading are cleared. The last split piece is skipped, so "a,b,"
 		// deletes a and b.
-		string[] ss = PlayerPrefs.GetString("finishLoading").Split(',');
-		for(int i = 0; i < ss.Length - 1; ++i)
+		string[] keys = PlayerPrefs.GetString("finishLoading").Split(',');
+		for(int i = 0; i < keys.Length - 1; ++i)
 		{
-			PlayerPrefs.DeleteKey( ss[i] );
+			PlayerPrefs.DeleteKey( keys[i] );
 		}
 	}
 
 	void OnApplicationQuit()
 	{
-		string[] ss = PlayerPrefs.GetString("finishLoading").Split(',');
-		for(int i = 0; i < ss.Length - 1; ++i)
+		string[] keys = PlayerPrefs.GetString("finishLoading").Split(',');
+		for(int i = 0; i < keys.Length - 1; ++i)
 		{
-			PlayerPrefs.DeleteKey( ss[i] );
+			PlayerPrefs.DeleteKey( keys[i] );
 		}
 	}
 }
