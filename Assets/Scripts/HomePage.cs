@@ -30,10 +30,10 @@ public class HomePage : MonoBehaviour
 	public string line2;
 	public string achievementButton;
 	private GameObject achievementButtonTween;
+	private float boneButtonScale = 1;
 	/// <summary>
 	/// X of the line2 sprite, set in Awake to 225 in the full version or 120 in the lite one.
 	/// </summary>
-	private float boneButtonScale = 1;
 	private float boneButtonLineXPos = 205;
 	private bool achievementButtonClicked = false;
 	private float achievementButtonScale = 1;
@@ -494,18 +494,18 @@ public class HomePage : MonoBehaviour
 	/// </summary>
 	void OnApplicationPause()
 	{
-		string[] ss = PlayerPrefs.GetString("finishLoading").Split(',');
-		for(int i = 0; i < ss.Length - 1; ++i)
+		string[] keys = PlayerPrefs.GetString("finishLoading").Split(',');
+		for(int i = 0; i < keys.Length - 1; ++i)
 		{
-			PlayerPrefs.DeleteKey( ss[i] );
+			PlayerPrefs.DeleteKey( keys[i] );
 		}
 	}
 
 	void OnApplicationQuit()
 	{
-		string[] ss = PlayerPrefs.GetString("finishLoading").Split(',');
-		for(int i = 0; i < ss.Length - 1; ++i)
+		string[] keys = PlayerPrefs.GetString("finishLoading").Split(',');
+		for(int i = 0; i < keys.Length - 1; ++i)
 		{
-			PlayerPrefs.DeleteKey( ss[i] );
+			PlayerPrefs.DeleteKey( keys[i] );
 		}
 	}}
