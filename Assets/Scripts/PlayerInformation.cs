@@ -271,13 +271,13 @@ public class PlayerInformation : MonoBehaviour {
 		if(www.error == null) {
 			string response = www.text;
 			Debug.Log("response" + response);
-			IDictionary search = (IDictionary)Json.Deserialize(response);
-			Debug.Log("couponID " + search["couponID"]);
-			if(search["couponID"] == null) {
-				search["couponID"] = string.Empty;
+			IDictionary json = (IDictionary)Json.Deserialize(response);
+			Debug.Log("couponID " + json["couponID"]);
+			if(json["couponID"] == null) {
+				json["couponID"] = string.Empty;
 			}
-			if(search["couponID"] != null) {
-				PlayerPrefs.SetString("coupondIDFor" + PlayerPrefs.GetString("prize"), search["couponID"].ToString());
+			if(json["couponID"] != null) {
+				PlayerPrefs.SetString("coupondIDFor" + PlayerPrefs.GetString("prize"), json["couponID"].ToString());
 				
 				PlayerPrefs.SetString("prizeClaimed" + PlayerPrefs.GetString("prize"),"True");
 				
